@@ -56,7 +56,7 @@ public class _Default : System.Web.UI.Page
                 if (dr.HasRows)
                 {
                     dr.Read();
-                    TaxInvoice.Visible = Convert.ToInt32(dr["IsTaxInvoice"]) > 0 ? true : false;
+                    TaxInvoice.Visible = Convert.ToInt32(dr["IsTaxInvoice"]) > 0;
                 }
             }
             finally
