@@ -82,7 +82,7 @@ public class _Default : System.Web.UI.Page
         string deviceInfo = null;
 
         //The export arguments
-        Byte[] pdf;
+        Byte[] document;
         string mimeTypeExported = String.Empty;
         string encoding = String.Empty;
         string extension = String.Empty;
@@ -127,11 +127,11 @@ public class _Default : System.Web.UI.Page
         ReportExecService.SetExecutionParameters(ParamValue, "en-us");
 
         //*** Render the report to a pdf Image or mhtml (webarchive) response stream.
-        pdf = ReportExecService.Render(rptFormat, deviceInfo, out extension, out mimeTypeExported, out encoding, out warnings, out streamids);
+        document = ReportExecService.Render(rptFormat, deviceInfo, out extension, out mimeTypeExported, out encoding, out warnings, out streamids);
 
         //*** Now finally Write out the Report to the Output Response Stream:
         Response.AddHeader("content-disposition", "attachment; filename=pdf01." + extension);
-        Response.OutputStream.Write(pdf, 0, pdf.Length);
+        Response.OutputStream.Write(document, 0, document.Length);
         Response.End();
     }
 
