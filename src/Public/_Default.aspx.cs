@@ -123,8 +123,7 @@ public class _Default : System.Web.UI.Page
         reportValue.Name = "XML_UID";
         reportValue.Value = _uniqueId;
 
-        ParameterValue[] ParamValue = new ParameterValue[] { reportValue };
-        ReportExecService.SetExecutionParameters(ParamValue, "en-us");
+        ReportExecService.SetExecutionParameters(new ParameterValue[] { reportValue }, "en-us");
 
         //*** Render the report to a pdf Image or mhtml (webarchive) response stream.
         document = ReportExecService.Render(rptFormat, deviceInfo, out extension, out mimeTypeExported, out encoding, out warnings, out streamids);
